@@ -67,6 +67,7 @@ public class PhotoSortControllerTests : IDisposable
         Write("a.jpg", "same", Day);
         Write("b.jpg", "same", Day);
         string other = Write("c.jpg", "other", Day);
+        File.SetAttributes(other, FileAttributes.ReadOnly);
         controller.pickRepeat();
         string moved = Assert.Single(Directory.GetFiles(Path.Combine(folder, "重复文件")));
         Assert.Equal("same", File.ReadAllText(moved));
